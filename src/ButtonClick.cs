@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class ButtonClick : MonoBehaviour {
+    /// <summary>
+    /// Reloads the currently loaded scene, so all scene state starts over.
+    /// </summary>
+    public void ButtonClicked() {
+        iTween.CameraFadeTo(iTween.Hash("oncomplete", "LoadSameLevel()"));
+        Application.LoadLevel(Application.loadedLevel);
+    }
+
+    private void LoadSameLevel() {
+        Application.LoadLevel(Application.loadedLevel);
+    }
+}
