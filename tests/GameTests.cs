@@ -25,9 +25,8 @@ public class GameTests {
     /// </summary>
     static string Safe() => Side(0) == "Left" || Side(1) == "Left" ? "d" : "a";
 
-    static string ChopSafelyUntil(Func<bool> done) {
+    static void ChopSafelyUntil(Func<bool> done) {
         for (int chop = 0; chop < 100 && !done(); chop++) Program.Run(Safe());
-        return Program.Show();
     }
 
     [Fact]
