@@ -340,8 +340,12 @@ public static class PlayerPrefs {
 
     public static int GetInt(string key) => Ints().GetValueOrDefault(key);
 
+    /// <summary>
+    /// Writes the file only when the value changes.
+    /// </summary>
     public static void SetInt(string key, int value) {
-        Ints()[key] = value;
+        if (Ints().TryGetValue(key, out int held) && held == value) return;
+        _ints[key] = value;
         System.IO.File.WriteAllLines(File, _ints.Select(p => p.Key + "=" + p.Value));
     }
 }
