@@ -5,8 +5,8 @@ public class ButtonClick : MonoBehaviour {
     /// Reloads the currently loaded scene, so all scene state starts over.
     /// </summary>
     public void ButtonClicked() {
-        iTween.CameraFadeTo(iTween.Hash("oncomplete", "LoadSameLevel()"));
-        Application.LoadLevel(Application.loadedLevel);
+        iTween.CameraFadeAdd();
+        iTween.CameraFadeTo(iTween.Hash("oncomplete", "LoadSameLevel", "oncompletetarget", this.gameObject));
     }
 
     private void LoadSameLevel() {

@@ -62,7 +62,7 @@ public class HUD : MonoBehaviour {
             this._powerBarCounter = 1;
         }
 
-        if (this._powerBarCounter < 0) {
+        if (this._isPlayerActive && this._powerBarCounter < 0) {
             EventManager.INSTANCE.CallStageFail();
         }
 

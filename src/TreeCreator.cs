@@ -113,7 +113,7 @@ public class TreeCreator : MonoBehaviour {
 		foreach (Transform t in branchGameObject.transform) {
 			if(t.GetComponent<BoxCollider2D>()){
 				t.GetComponent<SpriteRenderer>().sortingLayerName = "Background";
-				Destroy(t.GetComponent<BoxCollider2D>());
+				DestroyImmediate(t.GetComponent<BoxCollider2D>());
 			}
        	}
 	

@@ -21,11 +21,16 @@ public class Object {
     public override bool Equals(object o) => ReferenceEquals(this, o);
     public override int GetHashCode() => base.GetHashCode();
 
-    public static void Destroy(Object o) {
+    /// <summary>
+    /// Destroys at the end of the frame, as in Unity.
+    /// </summary>
+    public static void Destroy(Object o) => Engine.doomed.Add(o);
+
+    public static void DestroyImmediate(Object o) {
         if (!o) return;
         if (o is GameObject g) {
-            foreach (Transform t in g.transform) Destroy(t.gameObject);
-            foreach (Component c in g.components.ToList()) Destroy(c);
+            foreach (Transform t in g.transform) DestroyImmediate(t.gameObject);
+            foreach (Component c in g.components.ToList()) DestroyImmediate(c);
             g.transform.parent = null;
             Engine.scene.Remove(g);
         }
@@ -174,6 +179,7 @@ public class MonoBehaviour : Component {
 /// </summary>
 public static class Engine {
     internal static List<GameObject> scene = new List<GameObject>();
+    internal static List<Object> doomed = new List<Object>();
     internal static bool loading, reload;
     internal static double time;
     internal static HashSet<KeyCode> released = new HashSet<KeyCode>();
@@ -184,7 +190,7 @@ public static class Engine {
     /// Destroys the scene, builds it again, then wakes every script in it.
     /// </summary>
     public static void Load() {
-        foreach (GameObject g in scene.ToList()) Object.Destroy(g);
+        foreach (GameObject g in scene.ToList()) Object.DestroyImmediate(g);
         loading = true;
         build();
         loading = false;
@@ -228,6 +234,8 @@ public static class Engine {
             }
         }
         foreach (MonoBehaviour m in All<MonoBehaviour>()) if (m && m.started) m.Send("LateUpdate");
+        doomed.ForEach(Object.DestroyImmediate);
+        doomed.Clear();
         Triggers();
         released.Clear();
         if (reload) {
@@ -340,12 +348,8 @@ public static class PlayerPrefs {
 
     public static int GetInt(string key) => Ints().GetValueOrDefault(key);
 
-    /// <summary>
-    /// Writes the file only when the value changes.
-    /// </summary>
     public static void SetInt(string key, int value) {
-        if (Ints().TryGetValue(key, out int held) && held == value) return;
-        _ints[key] = value;
+        Ints()[key] = value;
         System.IO.File.WriteAllLines(File, _ints.Select(p => p.Key + "=" + p.Value));
     }
 }
