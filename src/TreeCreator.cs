@@ -46,9 +46,9 @@ public class TreeCreator : MonoBehaviour {
 		_currentBranch 			= transform.FindChild ("Branch_Middle");
 		BranchList.Add(_currentBranch);
 		_lastCreatedBranch 		= _currentBranch;
-		CreateNewBrach();
-		CreateNewBrach();
-		CreateNewBrach();
+		CreateNewBranch();
+		CreateNewBranch();
+		CreateNewBranch();
 	}
 	
 	void LoadBranches(){
@@ -63,7 +63,7 @@ public class TreeCreator : MonoBehaviour {
 		Parents it to tree
 		Adds to branch position to tree position so it gets correct position
 	*/
-	void CreateNewBrach(){
+	void CreateNewBranch(){
 		
 		_branchCounter++;
 		GameObject prefabToSpawn 	= SelectRandomBranch();
@@ -129,7 +129,7 @@ public class TreeCreator : MonoBehaviour {
 		MoveTreeDown();
 		TossBranch(side);
 		DestroyCurrentBranch();
-		CreateNewBrach();
+		CreateNewBranch();
 	}
 
 	void MoveTreeDown(){
