@@ -41,10 +41,9 @@ public class HUD : MonoBehaviour {
     }
 
     void Update() {
-        GUIText score = this._scoreBold;
         string scoreCount = this._choppedLogCounter.ToString();
         this._scoreText.text = scoreCount;
-        score.text = scoreCount;
+        this._scoreBold.text = scoreCount;
         this._stageText.text = "Stage " + this.stage;
         PowerBar();
     }
